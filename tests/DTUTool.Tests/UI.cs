@@ -50,19 +50,31 @@ static class UI
     }
 
     /// <summary>
-    /// Runs act; each modal window that it opens is handed to handle once it shows.
+    /// Runs act and returns the texts of the message boxes it showed, each answered with answer.
+    /// Any other modal window it opens is handed to onDialog once it shows; what onDialog does
+    /// there runs after, so that the windows this opens are answered too.
     /// </summary>
-    public static void Dialogs(Action act, Action<Form> handle)
+    public static List<string> Run(Action act, Action<Form> onDialog = null, DialogResult answer = DialogResult.OK)
     {
-        HashSet<Form> before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+        List<string> texts = new List<string>();
+        HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (f.Modal && f.Visible && before.Add(f))
+                if (!f.Modal || !f.Visible || !seen.Add(f))
                 {
-                    handle(f);
+                    continue;
+                }
+                if (f.GetType().Name == "MessageBoxForm")
+                {
+                    texts.Add(Get<string>(f, "msgbox_text"));
+                    f.DialogResult = answer;
+                }
+                else
+                {
+                    f.BeginInvoke(new Action(() => onDialog(f)));
                 }
             }
         };
@@ -75,20 +87,17 @@ static class UI
         {
             timer.Dispose();
         }
+        return texts;
     }
 
     /// <summary>
-    /// Runs act and returns the texts of the message boxes it showed, each answered with answer.
+    /// Runs act and returns the one window of type T that it opened.
     /// </summary>
-    public static List<string> Messages(Action act, DialogResult answer = DialogResult.OK)
+    public static T Opened<T>(Action act) where T : Form
     {
-        List<string> texts = new List<string>();
-        Dialogs(act, f =>
-        {
-            texts.Add(Get<string>(f, "msgbox_text"));
-            f.DialogResult = answer;
-        });
-        return texts;
+        List<T> before = Application.OpenForms.OfType<T>().ToList();
+        act();
+        return Application.OpenForms.OfType<T>().Except(before).SingleOrDefault();
     }
 }
 

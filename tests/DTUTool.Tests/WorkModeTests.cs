@@ -16,7 +16,7 @@ public class WorkModeTests
             Assert.Equal("9004", UI.Get<TextBox>(work, "txtBoxTargetPort").Text);
             UI.Get<ComboBox>(work, "comBoxSerial").Text = "/dev/ttyS91";
             UI.Get<TextBox>(work, "txtBoxTargetIP").Text = "127.0.0.1";
-            Assert.Equal(new[] { "保存成功" }, UI.Messages(() => UI.Click(work, "btnSave_Click")));
+            Assert.Equal(new[] { "保存成功" }, UI.Run(() => UI.Click(work, "btnSave_Click")));
 
             frm_Work again = new frm_Work();
             Assert.Equal("串口转云端(UDP)", UI.Get<ComboBox>(again, "comBoxModel").Text);
