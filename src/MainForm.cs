@@ -674,6 +674,10 @@ namespace DTUTool
                             // Sends are spaced 50 ms apart per device, so one block reaching n
                             // devices takes about n × 50 ms.
                             System.Threading.Thread.Sleep(50);
+                            if (!common.run)
+                            {
+                                break;
+                            }
                             Socket socket = kp.Key;
                             int num = kp.Value;
                             if (socket != null)

@@ -1,0 +1,164 @@
+using System;
+using System.IO.Ports;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Windows.Forms;
+using DtuCloud;
+using DTUTool;
+using Xunit;
+
+public class ServiceTests : IDisposable
+{
+    readonly SerialPort far = new SerialPort("/dev/ttyS91") { ReadTimeout = 200 };
+    MainForm main;
+
+    public ServiceTests()
+    {
+        Assert.True(common.CreatePair("/dev/ttyS90", "/dev/ttyS91"));
+        far.Open();
+    }
+
+    public void Dispose()
+    {
+        if (common.run)
+        {
+            UI.Click(main, "tsbStop_Click");
+        }
+        main?.Hide();
+        far.Close();
+        common.DeleteAll();
+    }
+
+    DataGridViewRow Row(int i)
+    {
+        return UI.Get<DataGridView>(main, "dataGridView1").Rows[i];
+    }
+
+    static uint Count(DataGridViewRow row, int cell)
+    {
+        return Convert.ToUInt32(row.Cells[cell].Value);
+    }
+
+    /// <summary>
+    /// Types text at the far end of the pair and returns what comes back there within a while.
+    /// </summary>
+    string Type(string text, Func<bool> done)
+    {
+        far.Write(text);
+        StringBuilder back = new StringBuilder();
+        Func<bool> read = () =>
+        {
+            if (far.BytesToRead > 0)
+            {
+                back.Append(far.ReadExisting());
+            }
+            return false;
+        };
+        UI.WaitFor(() => read() || done());
+        UI.WaitFor(read, 300);
+        return back.ToString();
+    }
+
+    void StartTcp()
+    {
+        UI.Click(main, "tsbStart_Click");
+        Assert.True(common.run);
+        Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && (string)Row(1).Cells[3].Value == "不在线" && (string)Row(2).Cells[3].Value == "在线"));
+    }
+
+    [Fact]
+    public void J11_TcpServiceForwardsBothWaysAndCountsBytes()
+    {
+        Env.Reset("串口转云端(TCP)", "/dev/ttyS90");
+        main = DeviceListTests.Open("普通用户", "2", "user");
+        StartTcp();
+        Assert.False(UI.Get<Button>(main, "btnUpdate").Enabled);
+        string back = Type("ping", () => Count(Row(14), 5) >= 4);
+        Assert.True(back.Length >= 15 * 4 && back.Replace("T", "").Replace("ping", "") == "", back);
+        foreach (int i in new[] { 0, 14 })
+        {
+            Assert.True(4u == Count(Row(i), 6), back + " " + Count(Row(i), 6) + " " + Count(Row(i), 5));
+            Assert.True(Count(Row(i), 5) >= 4);
+            Assert.NotNull(Row(i).Cells[8].Value);
+        }
+    }
+
+    [Fact]
+    public void J12_UdpServiceForwardsBothWaysAndCountsBytes()
+    {
+        Cloud cloud = Env.Reset("串口转云端(UDP)", "/dev/ttyS90");
+        cloud.devices = cloud.devices.OrderBy(d => d.xieyi == "TCP").ToList();
+        main = DeviceListTests.Loaded(new MainForm(new[] { "普通用户", "2", "user" }), 2);
+        UI.Click(main, "tsbStart_Click");
+        Assert.True(UI.WaitFor(() => common.dicUDPClient.Count == 2));
+        UI.WaitFor(() => false, 500);
+        Assert.Equal("pingping", Type("ping", () => Count(Row(1), 5) == 4));
+        foreach (int i in new[] { 0, 1 })
+        {
+            Assert.Equal(4u, Count(Row(i), 5));
+            Assert.Equal(4u, Count(Row(i), 6));
+            Assert.NotNull(Row(i).Cells[7].Value);
+            Assert.NotNull(Row(i).Cells[8].Value);
+        }
+    }
+
+    [Fact]
+    public void J13_StopClosesEverythingAndTheServiceStartsAgain()
+    {
+        Env.Reset("串口转云端(TCP)", "/dev/ttyS90");
+        main = DeviceListTests.Open("普通用户", "2", "user");
+        StartTcp();
+        Socket[] sockets = common.dicTCPSocket.Keys.ToArray();
+        UI.Click(main, "tsbStop_Click");
+        Assert.False(common.run);
+        Assert.Empty(common.dicTCPSocket);
+        Assert.All(sockets, s => Assert.False(s.Connected));
+        Assert.False(C_ComPort.IsOpenCom);
+        Assert.True(UI.Get<Button>(main, "btnUpdate").Enabled);
+        Assert.True(UI.Get<ToolStripMenuItem>(main, "tsmDeviceManger").Enabled);
+
+        StartTcp();
+        Assert.Contains("ping", Type("ping", () => Count(Row(0), 5) >= 4));
+    }
+
+    [Fact]
+    public void StartWithoutAWorkModeOrWithAMissingPortAsksForTheWorkMode()
+    {
+        Env.Reset();
+        main = new MainForm(new[] { "普通用户", "2", "user" });
+        Assert.True(UI.WaitFor(() => UI.Get<ToolStripLabel>(main, "tsbStart").Enabled));
+        Assert.Equal(new[] { "尚未配置工作模式，请配置!" }, UI.Run(() => UI.Click(main, "tsbStart_Click")));
+        Assert.Empty(common.dicTCPSocket);
+
+        Env.Reset("串口转云端(TCP)", "/dev/ttyS99");
+        Assert.Equal(new[] { "尚未配置工作模式，请配置!" }, UI.Run(() => UI.Click(main, "tsbStart_Click")));
+        Assert.False(C_ComPort.IsOpenCom);
+        common.run = false;
+    }
+
+    [Fact]
+    public void J15_MinimiseGoesToTheTrayAndTheIconOrOpenBringsItBack()
+    {
+        Env.Reset("串口转云端(TCP)");
+        foreach (string restore in new[] { "notifyIcon1_MouseClick", "打开ToolStripMenuItem_Click" })
+        {
+            // Without a window manager the X server keeps no minimised state, so the window is
+            // minimised before it is first shown, where Mono keeps the state itself.
+            main = DeviceListTests.Loaded(new MainForm(new[] { "普通用户", "2", "user" }));
+            NotifyIcon icon = UI.Get<NotifyIcon>(main, "notifyIcon1");
+            main.WindowState = FormWindowState.Minimized;
+            UI.Click(main, "MainForm_Deactivate");
+            Assert.False(main.Visible);
+            Assert.True(icon.Visible);
+            UI.Call(main, restore, icon, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.True(main.Visible);
+            Assert.Equal(FormWindowState.Normal, main.WindowState);
+            Assert.False(icon.Visible);
+        }
+
+        FormClosingEventArgs closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+        Assert.Equal(new[] { "确定要关闭窗体吗？" }, UI.Run(() => UI.Call(main, "MainForm_FormClosing", main, closing), answer: DialogResult.No));
+        Assert.True(closing.Cancel);
+    }
+}
