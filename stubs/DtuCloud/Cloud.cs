@@ -96,9 +96,16 @@ namespace DtuCloud
                 }
                 string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 object reply;
-                lock (this)
+                try
                 {
-                    reply = Answer(ctx.Request.Url.AbsolutePath.Trim('/'), ctx.Request.QueryString, body == "" ? new JObject() : JObject.Parse(body));
+                    lock (this)
+                    {
+                        reply = Answer(ctx.Request.Url.AbsolutePath.Trim('/'), ctx.Request.QueryString, body == "" ? new JObject() : JObject.Parse(body));
+                    }
+                }
+                catch (Exception ex)
+                {
+                    reply = Fail(ex.Message);
                 }
                 byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply));
                 ctx.Response.ContentType = "application/json; charset=utf-8";
