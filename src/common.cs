@@ -33,7 +33,7 @@ namespace DTUTool
         {
             public IntPtr dwData;
             public int cbData;
-            [MarshalAs(UnmanagedType.LPStr)]
+            [MarshalAs(UnmanagedType.LPUTF8Str)]
             public string lpData;
         }
 

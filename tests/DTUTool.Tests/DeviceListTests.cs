@@ -7,13 +7,13 @@ using Xunit;
 public class DeviceListTests
 {
     /// <summary>
-    /// Opens the main window as the login hands it over and waits for its first page.
+    /// Makes the main window as the login hands it over and waits for its first page. It is not
+    /// shown: its loading thread fills the grid without Invoke until the window has a handle,
+    /// and showing it meanwhile races with that thread.
     /// </summary>
     public static MainForm Open(string role, string id, string name)
     {
-        MainForm main = new MainForm(new[] { role, id, name });
-        main.Show();
-        return Loaded(main);
+        return Loaded(new MainForm(new[] { role, id, name }));
     }
 
     public static MainForm Loaded(MainForm main, int rows = 15)

@@ -125,9 +125,9 @@ public class ServiceTests : IDisposable
     [Fact]
     public void StartWithoutAWorkModeOrWithAMissingPortAsksForTheWorkMode()
     {
+        Env.Reset("串口转云端(TCP)");
+        main = DeviceListTests.Open("普通用户", "2", "user");
         Env.Reset();
-        main = new MainForm(new[] { "普通用户", "2", "user" });
-        Assert.True(UI.WaitFor(() => UI.Get<ToolStripLabel>(main, "tsbStart").Enabled));
         Assert.Equal(new[] { "尚未配置工作模式，请配置!" }, UI.Run(() => UI.Click(main, "tsbStart_Click")));
         Assert.Empty(common.dicTCPSocket);
 
@@ -145,7 +145,7 @@ public class ServiceTests : IDisposable
         {
             // Without a window manager the X server keeps no minimised state, so the window is
             // minimised before it is first shown, where Mono keeps the state itself.
-            main = DeviceListTests.Loaded(new MainForm(new[] { "普通用户", "2", "user" }));
+            main = DeviceListTests.Open("普通用户", "2", "user");
             NotifyIcon icon = UI.Get<NotifyIcon>(main, "notifyIcon1");
             main.WindowState = FormWindowState.Minimized;
             UI.Click(main, "MainForm_Deactivate");
