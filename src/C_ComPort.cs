@@ -6,15 +6,11 @@ using System.Threading;
 namespace DTUTool
 {
     /// <summary>
-    /// 串口参数，默认 9600 8N1
+    /// 串口参数，其余按 SerialPort 默认的 9600 8N1
     /// </summary>
     public class ComPortInfo
     {
         public string PortName { get; set; }
-        public int BaudRate { get; set; } = 9600;
-        public Parity Parity { get; set; } = Parity.None;
-        public int DataBits { get; set; } = 8;
-        public StopBits StopBits { get; set; } = StopBits.One;
     }
 
     /// <summary>
@@ -33,7 +29,7 @@ namespace DTUTool
 
         public static void InitComPort(ComPortInfo info)
         {
-            comPort = new SerialPort(info.PortName, info.BaudRate, info.Parity, info.DataBits, info.StopBits);
+            comPort = new SerialPort(info.PortName);
             comPort.ReadTimeout = 200;
         }
 
