@@ -107,9 +107,11 @@ namespace DTUTool
             catch(Exception ex)
             {
                 // On any failure the socket is closed but still returned. Callers get a closed
-                // socket, not null.
+                // socket, not null. It stays in the map, so revdata connects it again when it next
+                // has data to send.
                 Log.Info(ex.Message);
                 workerSocket.Close();
+                common.dicTCPSocket[workerSocket] = rows;
             }
             return workerSocket;
         }
@@ -293,10 +295,11 @@ namespace DTUTool
                     return;
                 }
                 byte[] rcindex_buff = udps.udpclient.EndReceive(iar, ref udps.localEP);
-                // A datagram that is empty after removing NULs and whitespace closes the client
-                // and stops receiving for that device.
+                // A datagram that is empty after removing NULs and whitespace closes the client,
+                // drops it from the shared map and stops receiving for that device.
                 if (System.Text.Encoding.UTF8.GetString(rcindex_buff).Replace("\0","").ToString().Trim().Equals(""))
                 {
+                     common.dicUDPClient.Remove(udps.udpclient);
                      udps.udpclient.Close();
                      return;
                 }
@@ -322,11 +325,12 @@ namespace DTUTool
 
             catch (SocketException uex)
             {
-                // On a socket error the client is dropped from the shared map and replaced with a
-                // fresh connection to the configured server, keeping the same grid row.
+                // On a socket error the client is dropped from the shared map, closed and replaced
+                // with a fresh connection to the configured server, keeping the same grid row.
                 if (udps != null)
                 {
                     common.dicUDPClient.Remove(udps.udpclient);
+                    udps.udpclient.Close();
 
                     string ip = IniOP.staticReadValue("WorkModel", "ip", System.Windows.Forms.Application.StartupPath + "\\set.ini");
                     string port = IniOP.staticReadValue("WorkModel", "port", System.Windows.Forms.Application.StartupPath + "\\set.ini");
@@ -439,9 +443,9 @@ namespace DTUTool
                         }
                         else
                         {
-                            // Dead sockets are only dropped here. Reconnection is done by revdata
-                            // when it next has data to send.
-                            common.dicTCPSocket.Remove(kp.Key);
+                            // Dead sockets are only closed here and stay in the map. Reconnection
+                            // is done by revdata when it next has data to send.
+                            kp.Key.Close();
                         }
 
                     }
@@ -616,7 +620,6 @@ namespace DTUTool
                 }
 
                 loadDevice();
-                tsbStart.Enabled = true;
             });
             thDTUInit.IsBackground = true;
             thDTUInit.Start();
@@ -782,12 +785,13 @@ namespace DTUTool
         #region 退出应用程序
         private void tsmExit_Click(object sender, EventArgs e)
         {
-            // Logging out hides this form, clears all shared connection state and returns to the
-            // login window. The form is not closed.
+            // Logging out hides this form, stops the service, clears all shared connection state
+            // and returns to the login window. The form is not closed.
             Hide();
 
             try
             {
+                tsbStop_Click(sender, e);
                 //关闭串口
                 common.dicDevice.Clear();
                 common.dicTCPSocket.Clear();
@@ -1081,8 +1085,12 @@ namespace DTUTool
 
         private void loadDevice()
         {
+            // Start is enabled again once this load has finished, whatever its result.
+            tsbStart.Enabled = false;
             new Thread(() =>
             {
+                try
+                {
                 string str = string.Empty;
                 // Administrators query all devices with the parameter 0. Other users query their
                 // own devices by user id.
@@ -1098,13 +1106,19 @@ namespace DTUTool
                 }
                 common.strDevcieData = str;
                 device dc = JsonConvert.DeserializeObject<device>(str);
-                // flag "00" is success. On any other flag the grid stays empty and Refresh stays
-                // disabled.
+                // flag "00" is success. On any other flag, or when the request or its reply fails,
+                // the grid stays empty and Refresh stays disabled.
                 if (dc.flag == "00")
                 {
                     InitDataSet(dc.dataList);
                     btnUpdate.Enabled = true;
                 }
+                }
+                catch
+                {
+
+                }
+                tsbStart.Enabled = true;
             })
             { IsBackground = true }.Start();
 

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
 
 namespace DTUTool
@@ -26,7 +25,7 @@ namespace DTUTool
 
         private void loadDevice()
         {
-            device dc = Newtonsoft.Json.JsonConvert.DeserializeObject<device>(http.HttpGet(string.Format(api.getUserDevice, strUserid), Encoding.UTF8));
+            device dc = http.HttpGetJson<device>(string.Format(api.getUserDevice, strUserid));
             this.dgvDevice.Rows.Clear();
             if (dc.flag == "00")
             {
@@ -49,7 +48,7 @@ namespace DTUTool
                 MessageBox.Show("分组名不能为空");
                 return;
             }
-            remsg msg = Newtonsoft.Json.JsonConvert.DeserializeObject<remsg>(http.HttpPost(api.deviceGroup, Newtonsoft.Json.JsonConvert.SerializeObject(new { deviceid = (string)this.dgvDevice.CurrentRow.Cells[0].Value, groupname = this.txtBoxGroup.Text.Trim() })));
+            remsg msg = http.HttpPostMsg(api.deviceGroup, Newtonsoft.Json.JsonConvert.SerializeObject(new { deviceid = (string)this.dgvDevice.CurrentRow.Cells[0].Value, groupname = this.txtBoxGroup.Text.Trim() }));
             if (msg.flag != "00")
             {
                 MessageBox.Show(msg.msg);

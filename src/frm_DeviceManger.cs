@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
 
 namespace DTUTool
@@ -36,8 +35,7 @@ namespace DTUTool
         /// </summary>
         private void loadDevice()
         {
-            string str = strRole == "管理员" ? http.HttpGet(string.Format(api.queryDevice, 0), Encoding.UTF8) : http.HttpGet(string.Format(api.getUserDevice, strUserid), Encoding.UTF8);
-            device dc = Newtonsoft.Json.JsonConvert.DeserializeObject<device>(str);
+            device dc = http.HttpGetJson<device>(strRole == "管理员" ? string.Format(api.queryDevice, 0) : string.Format(api.getUserDevice, strUserid));
             this.dgvDevice.Rows.Clear();
             if (dc.flag == "00")
             {
@@ -55,7 +53,7 @@ namespace DTUTool
                 MessageBox.Show("设备号不能为空");
                 return;
             }
-            remsg msg = Newtonsoft.Json.JsonConvert.DeserializeObject<remsg>(http.HttpPost(api.deviceAdd, Newtonsoft.Json.JsonConvert.SerializeObject(new { deviceid = this.txtBoxDeviceId.Text.Trim(), xieyi = this.comBoxXieyi.Text, userid = strUserid })));
+            remsg msg = http.HttpPostMsg(api.deviceAdd, Newtonsoft.Json.JsonConvert.SerializeObject(new { deviceid = this.txtBoxDeviceId.Text.Trim(), xieyi = this.comBoxXieyi.Text, userid = strUserid }));
             if (msg.flag != "00")
             {
                 MessageBox.Show(msg.msg);
@@ -71,7 +69,7 @@ namespace DTUTool
                 MessageBox.Show("请选择设备");
                 return;
             }
-            remsg msg = Newtonsoft.Json.JsonConvert.DeserializeObject<remsg>(http.HttpPost(api.deviceDelete, Newtonsoft.Json.JsonConvert.SerializeObject(new { deviceid = (string)this.dgvDevice.CurrentRow.Cells[0].Value })));
+            remsg msg = http.HttpPostMsg(api.deviceDelete, Newtonsoft.Json.JsonConvert.SerializeObject(new { deviceid = (string)this.dgvDevice.CurrentRow.Cells[0].Value }));
             if (msg.flag != "00")
             {
                 MessageBox.Show(msg.msg);

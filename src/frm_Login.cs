@@ -36,7 +36,7 @@ namespace DTUTool
                 MessageBox.Show("密码不能为空");
                 return;
             }
-            remsg msg = Newtonsoft.Json.JsonConvert.DeserializeObject<remsg>(http.HttpPost(api.login, Newtonsoft.Json.JsonConvert.SerializeObject(new { name = this.txtBoxUser.Text.Trim(), psw = this.txtBoxPsw.Text.Trim() })));
+            remsg msg = http.HttpPostMsg(api.login, Newtonsoft.Json.JsonConvert.SerializeObject(new { name = this.txtBoxUser.Text.Trim(), psw = this.txtBoxPsw.Text.Trim() }));
             if (msg.flag == "00")
             {
                 // strInfo: [0] 角色, [1] 用户ID, [2] 用户名

@@ -89,7 +89,7 @@ public class frm_register : Form
             if (this.Text == "添加用户")
             {
                 //添加用户
-                remsg msg = Newtonsoft.Json.JsonConvert.DeserializeObject<remsg>(http.HttpPost(api.userAdd, Newtonsoft.Json.JsonConvert.SerializeObject(new { name = this.txtBoxUser.Text.Trim(), psw = this.txtBoxPsw.Text.Trim() })));
+                remsg msg = http.HttpPostMsg(api.userAdd, Newtonsoft.Json.JsonConvert.SerializeObject(new { name = this.txtBoxUser.Text.Trim(), psw = this.txtBoxPsw.Text.Trim() }));
                 if (msg.flag == "00")
                 {
                     //添加成功 更新主界面用户ID  msg里的ID需要更新到主窗口
@@ -117,7 +117,7 @@ public class frm_register : Form
             else if (this.Text == "修改密码")
             {
                 //修改密码
-                remsg msg = Newtonsoft.Json.JsonConvert.DeserializeObject<remsg>(http.HttpPost(api.userUpdate, Newtonsoft.Json.JsonConvert.SerializeObject(new { oldpsw = this.strOldPsw, newpsw = this.txtBoxPsw.Text.Trim(), userid = this.strUserid })));
+                remsg msg = http.HttpPostMsg(api.userUpdate, Newtonsoft.Json.JsonConvert.SerializeObject(new { oldpsw = this.strOldPsw, newpsw = this.txtBoxPsw.Text.Trim(), userid = this.strUserid }));
                 // The old password comes from the caller, not from the dialog; the typed text is
                 // sent only as the new password.
                 if (msg.flag == "00")
@@ -145,7 +145,7 @@ public class frm_register : Form
             }
             else
             {
-                remsg msg = Newtonsoft.Json.JsonConvert.DeserializeObject<remsg>(http.HttpPost(api.userAdd, Newtonsoft.Json.JsonConvert.SerializeObject(new { name = this.txtBoxUser.Text.Trim(), psw = this.txtBoxPsw.Text.Trim() })));
+                remsg msg = http.HttpPostMsg(api.userAdd, Newtonsoft.Json.JsonConvert.SerializeObject(new { name = this.txtBoxUser.Text.Trim(), psw = this.txtBoxPsw.Text.Trim() }));
                 if (msg.flag == "00")
                 {
                     //添加成功 更新主界面用户ID  msg里的ID需要更新到主窗口
@@ -463,7 +463,7 @@ public class frm_register : Form
             this.groupBox1.Controls.Add(this.label2);
             this.groupBox1.Location = new Point(15, 38);
             this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new Size(329, 100);
+            this.groupBox1.Size = new Size(329, 180);
             this.groupBox1.TabIndex = 3;
             this.groupBox1.TabStop = false;
             this.txtBoxXieyi.Location = new Point(111, 56);
@@ -506,14 +506,14 @@ public class frm_register : Form
             this.comBoxSerial.Name = "comBoxSerial";
             this.comBoxSerial.Size = new Size(134, 20);
             this.comBoxSerial.TabIndex = 3;
-            this.btnSave.Location = new Point(92, 158);
+            this.btnSave.Location = new Point(92, 228);
             this.btnSave.Name = "btnSave";
             this.btnSave.Size = new Size(75, 23);
             this.btnSave.TabIndex = 4;
             this.btnSave.Text = "保存";
             this.btnSave.UseVisualStyleBackColor = true;
             this.btnSave.Click += new EventHandler(this.btnSave_Click);
-            this.btnCancel.Location = new Point(205, 157);
+            this.btnCancel.Location = new Point(205, 227);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new Size(75, 23);
             this.btnCancel.TabIndex = 5;
@@ -522,7 +522,7 @@ public class frm_register : Form
             this.btnCancel.Click += new EventHandler(this.btnCancel_Click);
             base.AutoScaleDimensions = new SizeF(6f, 12f);
             base.AutoScaleMode = AutoScaleMode.Font;
-            base.ClientSize = new Size(359, 203);
+            base.ClientSize = new Size(359, 273);
             base.Controls.Add(this.comBoxModel);
             base.Controls.Add(this.btnCancel);
             base.Controls.Add(this.btnSave);

@@ -30,7 +30,7 @@ namespace DTUTool
         private void frm_userManger_Load(object sender, EventArgs e)
         {
             common.userMangerHwd = this.Handle;
-            users us = Newtonsoft.Json.JsonConvert.DeserializeObject<users>(http.HttpGet(api.queryUser, Encoding.UTF8));
+            users us = http.HttpGetJson<users>(api.queryUser);
             if (us.flag == "00")
             {
                 foreach (user u in us.dataList)

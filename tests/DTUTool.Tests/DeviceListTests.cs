@@ -74,7 +74,7 @@ public class DeviceListTests
     }
 
     [Fact]
-    public void J4_RefreshShowsADeviceAddedOnTheCloud()
+    public void J4_RefreshShowsADeviceAddedOnTheCloudAndAFailedRefreshAnEmptyList()
     {
         Cloud cloud = Env.Reset("串口转云端(TCP)");
         MainForm main = Open("普通用户", "2", "user");
@@ -82,6 +82,12 @@ public class DeviceListTests
         UI.Click(main, "btnUpdate_Click");
         Assert.True(UI.WaitFor(() => Ids(main).FirstOrDefault() == "10000" && UI.Get<Button>(main, "btnUpdate").Enabled));
         Assert.Equal(15, Ids(main).Length);
+
+        Env.Api(Env.Down);
+        UI.Click(main, "btnUpdate_Click");
+        Assert.True(UI.WaitFor(() => UI.Get<ToolStripLabel>(main, "tsbStart").Enabled));
+        UI.WaitFor(() => false, 300);
+        Assert.Empty(Ids(main));
         main.Hide();
     }
 

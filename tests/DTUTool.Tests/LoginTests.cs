@@ -50,6 +50,11 @@ public class LoginTests
             Assert.True(login.Visible);
             login.Hide();
         }
+
+        Env.Api(Env.Down);
+        frm_Login down = Login("user", "123456");
+        Assert.Single(UI.Run(() => Assert.Null(LogIn(down))));
+        down.Hide();
     }
 
     [Fact]

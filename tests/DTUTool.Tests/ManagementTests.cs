@@ -84,6 +84,29 @@ public class ManagementTests
     }
 
     [Fact]
+    public void J6_AFailedRequestOrAnEmptyReplyIsShownWhenAddingChangingAPasswordOrRegistering()
+    {
+        Env.Reset();
+        Env.Api(Env.Down);
+        frm_userManger users = new frm_userManger();
+        users.Show();
+        Assert.Empty(Column(users, "dgvUser", 0));
+        users.Hide();
+        foreach (string mode in new[] { "添加用户", "修改密码", "注册", "" })
+        {
+            if (mode == "")
+            {
+                Env.Api(Env.Empty);
+            }
+            frm_register reg = new frm_register(mode == "" ? "添加用户" : mode, "user", "123456", "2");
+            string shown = Assert.Single(UI.Run(() => Register("新用户", "654321", false)(reg)));
+            Assert.DoesNotContain("成功", shown);
+            reg.Dispose();
+        }
+        Assert.Equal("123456", Env.Cloud.users.Single(u => u.name == "user").psw);
+    }
+
+    [Fact]
     public void J6_AddAndUpdateMessagesChangeTheGrid()
     {
         Env.Reset();
@@ -131,7 +154,14 @@ public class ManagementTests
         Assert.Equal(new[] { "设备号已存在" }, UI.Run(() => UI.Click(devices, "btnAdd_Click")));
         id.Text = " ";
         Assert.Equal(new[] { "设备号不能为空" }, UI.Run(() => UI.Click(devices, "btnAdd_Click")));
+
+        Env.Api(Env.Down);
+        id.Text = "40001";
+        Assert.Single(UI.Run(() => UI.Click(devices, "btnAdd_Click")));
+        Select(devices, "dgvDevice", "10001");
+        Assert.Single(UI.Run(() => UI.Click(devices, "btnDelete_Click")));
         Assert.Equal(18, Env.Cloud.devices.Count);
+        Assert.Empty(Column(new frm_DeviceManger("2", "普通用户"), "dgvDevice", 0));
         devices.Hide();
     }
 
@@ -155,6 +185,12 @@ public class ManagementTests
         name.Text = "";
         Assert.Equal(new[] { "分组名不能为空" }, UI.Run(() => UI.Click(group, "btnSave_Click")));
         Assert.Null(Env.Cloud.devices.Single(d => d.deviceid == "10002").groupname);
+
+        Env.Api(Env.Down);
+        name.Text = "三组";
+        Assert.Single(UI.Run(() => UI.Click(group, "btnSave_Click")));
+        Assert.Null(Env.Cloud.devices.Single(d => d.deviceid == "10002").groupname);
+        Assert.Empty(Column(new frm_DeviceGroug("2"), "dgvDevice", 0));
         group.Hide();
     }
 }

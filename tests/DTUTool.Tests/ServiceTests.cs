@@ -1,8 +1,10 @@
 using System;
 using System.IO.Ports;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using DtuCloud;
 using DTUTool;
@@ -60,9 +62,18 @@ public class ServiceTests : IDisposable
         return back.ToString();
     }
 
+    /// <summary>
+    /// Clicks Start once the device load has enabled it.
+    /// </summary>
+    void Start()
+    {
+        Assert.True(UI.WaitFor(() => UI.Get<ToolStripLabel>(main, "tsbStart").Enabled));
+        UI.Click(main, "tsbStart_Click");
+    }
+
     void StartTcp()
     {
-        UI.Click(main, "tsbStart_Click");
+        Start();
         Assert.True(common.run);
         Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && (string)Row(1).Cells[3].Value == "不在线" && (string)Row(2).Cells[3].Value == "在线"));
     }
@@ -90,7 +101,7 @@ public class ServiceTests : IDisposable
         Cloud cloud = Env.Reset("串口转云端(UDP)", "/dev/ttyS90");
         cloud.devices = cloud.devices.OrderBy(d => d.xieyi == "TCP").ToList();
         main = DeviceListTests.Loaded(new MainForm(new[] { "普通用户", "2", "user" }), 2);
-        UI.Click(main, "tsbStart_Click");
+        Start();
         Assert.True(UI.WaitFor(() => common.dicUDPClient.Count == 2));
         UI.WaitFor(() => false, 500);
         Assert.Equal("pingping", Type("ping", () => Count(Row(1), 5) == 4));
@@ -104,7 +115,7 @@ public class ServiceTests : IDisposable
     }
 
     [Fact]
-    public void J13_StopClosesEverythingAndTheServiceStartsAgain()
+    public void J13_StopClosesEverythingTheServiceStartsAgainAndLoggingOutStopsIt()
     {
         Env.Reset("串口转云端(TCP)", "/dev/ttyS90");
         main = DeviceListTests.Open("普通用户", "2", "user");
@@ -120,19 +131,108 @@ public class ServiceTests : IDisposable
 
         StartTcp();
         Assert.Contains("ping", Type("ping", () => Count(Row(0), 5) >= 4));
+
+        sockets = common.dicTCPSocket.Keys.ToArray();
+        UI.Opened<frm_Login>(() => UI.Click(main, "tsmExit_Click")).Hide();
+        Assert.False(common.run);
+        Assert.All(sockets, s => Assert.False(s.Connected));
+        Assert.False(C_ComPort.IsOpenCom);
     }
 
     [Fact]
-    public void StartWithoutAWorkModeOrWithAMissingPortAsksForTheWorkMode()
+    public void DevicesWhoseConnectionFailsOrDropsAreConnectedAgainWhenDataComes()
+    {
+        // Nothing listens on 19015; 19013 closes each connection once the device has logged in.
+        TcpListener dropping = new TcpListener(IPAddress.Loopback, 19013);
+        dropping.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    Socket s = dropping.AcceptSocket();
+                    s.Receive(new byte[100]);
+                    s.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }) { IsBackground = true }.Start();
+        try
+        {
+            foreach (string port in new[] { "19015", "19013" })
+            {
+                Env.Reset("串口转云端(TCP)", "/dev/ttyS90");
+                IniOP.staticWriteValue("WorkModel", "port", Env.Ini, port);
+                main?.Hide();
+                main = DeviceListTests.Open("普通用户", "2", "user");
+                Start();
+                Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && common.dicTCPSocket.Keys.All(s => !s.Connected)), port);
+                // The heartbeat sees every socket disconnected before any data comes.
+                UI.WaitFor(() => false, 1500);
+
+                IniOP.staticWriteValue("WorkModel", "port", Env.Ini, "19003");
+                far.Write("x");
+                Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && common.dicTCPSocket.Keys.All(s => s.Connected)), port);
+                Type("ping", () => Count(Row(14), 5) >= 4);
+                Assert.Equal(4u, Count(Row(0), 6));
+                Assert.Equal(4u, Count(Row(14), 6));
+                UI.Click(main, "tsbStop_Click");
+            }
+        }
+        finally
+        {
+            dropping.Stop();
+        }
+    }
+
+    [Fact]
+    public void AnEmptyDatagramEndsItsOwnDeviceAndTheOthersKeepTheirHeartbeat()
+    {
+        using (UdpClient relay = new UdpClient(new IPEndPoint(IPAddress.Loopback, 19014)))
+        {
+            Cloud cloud = Env.Reset("串口转云端(UDP)", "/dev/ttyS90");
+            IniOP.staticWriteValue("WorkModel", "port", Env.Ini, "19014");
+            cloud.devices = cloud.devices.OrderBy(d => d.xieyi == "TCP").ToList();
+            main = DeviceListTests.Loaded(new MainForm(new[] { "普通用户", "2", "user" }), 2);
+            Start();
+            Assert.True(UI.WaitFor(() => common.dicUDPClient.Count == 2));
+            UdpClient first = common.dicUDPClient.Single(kp => kp.Value == 0).Key;
+            relay.Send(new byte[] { 32 }, 1, (IPEndPoint)first.Client.LocalEndPoint);
+            UI.WaitFor(() => false, 300);
+            while (relay.Available > 0)
+            {
+                IPEndPoint from = null;
+                relay.Receive(ref from);
+            }
+
+            relay.Client.ReceiveTimeout = 4000;
+            IPEndPoint sender = null;
+            Assert.Equal("20002UDPHeart", Encoding.UTF8.GetString(relay.Receive(ref sender)));
+            Assert.Equal(new[] { 1 }, common.dicUDPClient.Values);
+        }
+    }
+
+    [Fact]
+    public void StartIsRefusedWhileDevicesLoadAndWithoutAWorkModeOrWithAMissingPort()
     {
         Env.Reset("串口转云端(TCP)");
-        main = DeviceListTests.Open("普通用户", "2", "user");
+        lock (Env.Cloud)
+        {
+            main = new MainForm(new[] { "普通用户", "2", "user" });
+            UI.WaitFor(() => false, 500);
+            Assert.Equal(new[] { "正在加载设备，请稍等" }, UI.Run(() => UI.Click(main, "tsbStart_Click")));
+        }
+        DeviceListTests.Loaded(main);
+        Assert.False(common.run);
         Env.Reset();
-        Assert.Equal(new[] { "尚未配置工作模式，请配置!" }, UI.Run(() => UI.Click(main, "tsbStart_Click")));
+        Assert.Equal(new[] { "尚未配置工作模式，请配置!" }, UI.Run(Start));
         Assert.Empty(common.dicTCPSocket);
 
         Env.Reset("串口转云端(TCP)", "/dev/ttyS99");
-        Assert.Equal(new[] { "尚未配置工作模式，请配置!" }, UI.Run(() => UI.Click(main, "tsbStart_Click")));
+        Assert.Equal(new[] { "尚未配置工作模式，请配置!" }, UI.Run(Start));
         Assert.False(C_ComPort.IsOpenCom);
         common.run = false;
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -110,6 +111,32 @@ static class Env
     public static readonly string Ini = Application.StartupPath + "\\set.ini";
     public static readonly Cloud Cloud = StartCloud();
 
+    /// <summary>
+    /// API addresses where nothing answers, and where every call gets an empty reply.
+    /// </summary>
+    public const string Down = "http://127.0.0.1:19009/";
+    public static readonly string Empty = ServeEmpty("http://127.0.0.1:19008/");
+
+    static string ServeEmpty(string url)
+    {
+        HttpListener listener = new HttpListener();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                listener.GetContext().Response.Close();
+            }
+        }) { IsBackground = true }.Start();
+        return url;
+    }
+
+    public static void Api(string url)
+    {
+        IniOP.staticWriteValue("Server", "api", Ini, url);
+    }
+
     static Cloud StartCloud()
     {
         Cloud cloud = Cloud.Load("data.json");
@@ -126,7 +153,7 @@ static class Env
         Cloud.users = fresh.users;
         Cloud.devices = fresh.devices;
         File.Delete(Ini);
-        IniOP.staticWriteValue("Server", "api", Ini, "http://127.0.0.1:19002/");
+        Api("http://127.0.0.1:19002/");
         if (model != null)
         {
             IniOP.staticWriteValue("WorkModel", "model", Ini, model);

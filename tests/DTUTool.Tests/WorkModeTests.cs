@@ -14,6 +14,10 @@ public class WorkModeTests
             frm_Work work = new frm_Work();
             UI.Get<ComboBox>(work, "comBoxModel").SelectedIndex = 1;
             Assert.Equal("9004", UI.Get<TextBox>(work, "txtBoxTargetPort").Text);
+            GroupBox box = UI.Get<GroupBox>(work, "groupBox1");
+            Assert.True(box.ClientRectangle.Contains(UI.Get<TextBox>(work, "txtBoxTargetIP").Bounds));
+            Assert.True(box.ClientRectangle.Contains(UI.Get<TextBox>(work, "txtBoxTargetPort").Bounds));
+            Assert.True(UI.Get<Button>(work, "btnSave").Top > box.Bottom && work.ClientRectangle.Contains(UI.Get<Button>(work, "btnSave").Bounds));
             UI.Get<ComboBox>(work, "comBoxSerial").Text = "/dev/ttyS91";
             UI.Get<TextBox>(work, "txtBoxTargetIP").Text = "127.0.0.1";
             Assert.Equal(new[] { "保存成功" }, UI.Run(() => UI.Click(work, "btnSave_Click")));
