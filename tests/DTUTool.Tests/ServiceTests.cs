@@ -139,6 +139,11 @@ public class ServiceTests : IDisposable
         Assert.False(C_ComPort.IsOpenCom);
     }
 
+    static string Diag()
+    {
+        return string.Join(",", new System.Collections.Generic.Dictionary<Socket, int>(common.dicTCPSocket).Select(kp => kp.Value + (kp.Key.Connected ? "c" : "d"))) + " q" + C_ComPort.ByteList.Count + " t" + DateTime.Now.ToString("HH:mm:ss.fff");
+    }
+
     [Fact]
     public void DevicesWhoseConnectionFailsOrDropsAreConnectedAgainWhenDataComes()
     {
@@ -169,13 +174,13 @@ public class ServiceTests : IDisposable
                 main?.Hide();
                 main = DeviceListTests.Open("普通用户", "2", "user");
                 Start();
-                Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && common.dicTCPSocket.Keys.All(s => !s.Connected)), port);
+                Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && common.dicTCPSocket.Keys.All(s => !s.Connected)), "dead " + port + " " + Diag());
                 // The heartbeat sees every socket disconnected before any data comes.
                 UI.WaitFor(() => false, 1500);
 
                 IniOP.staticWriteValue("WorkModel", "port", Env.Ini, "19003");
                 far.Write("x");
-                Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && common.dicTCPSocket.Keys.All(s => s.Connected)), port);
+                Assert.True(UI.WaitFor(() => common.dicTCPSocket.Count == 15 && common.dicTCPSocket.Keys.All(s => s.Connected)), "again " + port + " " + Diag());
                 Type("ping", () => Count(Row(14), 5) >= 4);
                 Assert.Equal(4u, Count(Row(0), 6));
                 Assert.Equal(4u, Count(Row(14), 6));
