@@ -17,6 +17,9 @@ public class ServiceTests : IDisposable
 
     public ServiceTests()
     {
+        // A heartbeat thread of an earlier start ends only when it wakes and finds the service
+        // stopped, so this waits out its one-second sleep.
+        Thread.Sleep(1100);
         Assert.True(common.CreatePair("/dev/ttyS90", "/dev/ttyS91"));
         far.Open();
     }
@@ -185,6 +188,7 @@ public class ServiceTests : IDisposable
                 Assert.Equal(4u, Count(Row(0), 6));
                 Assert.Equal(4u, Count(Row(14), 6));
                 UI.Click(main, "tsbStop_Click");
+                Thread.Sleep(1100);
             }
         }
         finally
