@@ -92,13 +92,10 @@ public class ManagementTests
         users.Show();
         Assert.Empty(Column(users, "dgvUser", 0));
         users.Hide();
-        foreach (string mode in new[] { "添加用户", "修改密码", "注册", "" })
+        foreach (string[] c in new[] { new[] { Env.Down, "添加用户" }, new[] { Env.Down, "修改密码" }, new[] { Env.Down, "注册" }, new[] { Env.Empty, "添加用户" } })
         {
-            if (mode == "")
-            {
-                Env.Api(Env.Empty);
-            }
-            frm_register reg = new frm_register(mode == "" ? "添加用户" : mode, "user", "123456", "2");
+            Env.Api(c[0]);
+            frm_register reg = new frm_register(c[1], "user", "123456", "2");
             string shown = Assert.Single(UI.Run(() => Register("新用户", "654321", false)(reg)));
             Assert.DoesNotContain("成功", shown);
             reg.Dispose();

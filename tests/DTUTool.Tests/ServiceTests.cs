@@ -172,8 +172,7 @@ public class ServiceTests : IDisposable
         {
             foreach (string port in new[] { "19015", "19013" })
             {
-                Env.Reset("串口转云端(TCP)", "/dev/ttyS90");
-                IniOP.staticWriteValue("WorkModel", "port", Env.Ini, port);
+                Env.Reset("串口转云端(TCP)", "/dev/ttyS90", port);
                 main?.Hide();
                 main = DeviceListTests.Open("普通用户", "2", "user");
                 Start();
@@ -202,8 +201,7 @@ public class ServiceTests : IDisposable
     {
         using (UdpClient relay = new UdpClient(new IPEndPoint(IPAddress.Loopback, 19014)))
         {
-            Cloud cloud = Env.Reset("串口转云端(UDP)", "/dev/ttyS90");
-            IniOP.staticWriteValue("WorkModel", "port", Env.Ini, "19014");
+            Cloud cloud = Env.Reset("串口转云端(UDP)", "/dev/ttyS90", "19014");
             cloud.devices = cloud.devices.OrderBy(d => d.xieyi == "TCP").ToList();
             main = DeviceListTests.Loaded(new MainForm(new[] { "普通用户", "2", "user" }), 2);
             Start();

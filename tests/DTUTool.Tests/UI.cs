@@ -145,9 +145,10 @@ static class Env
     }
 
     /// <summary>
-    /// Fresh cloud data, and a set.ini that holds the API address and the given work mode.
+    /// Fresh cloud data, and a set.ini that holds the API address and the given work mode, whose
+    /// relay port is the stand-in's unless another is given.
     /// </summary>
-    public static Cloud Reset(string model = null, string serial = "0")
+    public static Cloud Reset(string model = null, string serial = "0", string port = null)
     {
         Cloud fresh = Cloud.Load("data.json");
         Cloud.users = fresh.users;
@@ -160,7 +161,7 @@ static class Env
             IniOP.staticWriteValue("WorkModel", "serial", Ini, serial);
             IniOP.staticWriteValue("WorkModel", "xieyi", Ini, model.Contains("TCP") ? "TCP" : "UDP");
             IniOP.staticWriteValue("WorkModel", "ip", Ini, "127.0.0.1");
-            IniOP.staticWriteValue("WorkModel", "port", Ini, model.Contains("TCP") ? "19003" : "19004");
+            IniOP.staticWriteValue("WorkModel", "port", Ini, port ?? (model.Contains("TCP") ? "19003" : "19004"));
         }
         return Cloud;
     }
