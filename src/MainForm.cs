@@ -75,9 +75,9 @@ namespace DTUTool
         /// <param name="strIP"></param>
         /// <param name="strPort"></param>
         /// <param name="strData"></param>
-        /// <param name="rows"></param>
+        /// <param name="row"></param>
         /// <returns></returns>
-        private Socket ConnectTCPSever(string strIP, string strPort, string strData,int rows)
+        private Socket ConnectTCPSever(string strIP, string strPort, string strData,int row)
         {
             Socket workerSocket = null;
             try
@@ -86,15 +86,15 @@ namespace DTUTool
                 workerSocket = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, ProtocolType.Tcp);
 
                 IPAddress ipAddress = IPAddress.Parse(strIP);//声明一个ip地址
-                int num = int.Parse(strPort);//声明一个端口号
-                IPEndPoint ipEndpoint = new IPEndPoint(ipAddress, num);
+                int port = int.Parse(strPort);//声明一个端口号
+                IPEndPoint ipEndpoint = new IPEndPoint(ipAddress, port);
                 workerSocket.Connect(ipEndpoint);//连接到远程服务器
 
                 if (workerSocket.Connected)
                 {
                     // The row index stored here is the grid row that the heartbeat and forwarding
                     // loops update for this socket.
-                    common.dicTCPSocket.Add(workerSocket, rows);
+                    common.dicTCPSocket.Add(workerSocket, row);
                     byte[] byteData = System.Text.Encoding.UTF8.GetBytes(strData);
                     workerSocket.Send(byteData, 0, byteData.Length, SocketFlags.None);    
 
@@ -111,7 +111,7 @@ namespace DTUTool
                 // has data to send.
                 Log.Info(ex.Message);
                 workerSocket.Close();
-                common.dicTCPSocket[workerSocket] = rows;
+                common.dicTCPSocket[workerSocket] = row;
             }
             return workerSocket;
         }
@@ -182,27 +182,27 @@ namespace DTUTool
                 {
                     // dicDevice maps a device id to its grid row index as a string, as filled in
                     // LoadData.
-                    int num = Convert.ToInt32(common.dicDevice[theSockId.currentdeviceid]);
+                    int row = Convert.ToInt32(common.dicDevice[theSockId.currentdeviceid]);
 
                 // "R" and "T" are status replies that mark the device online. They are not
                 // forwarded to the serial port.
                 if (szData == "R")
                 {
                     //在线
-                    dataGridView1.Rows[num].Cells[3].Value = "在线";
-                    dataGridView1.Rows[num].Cells[3].Style.ForeColor = Color.Green;
+                    dataGridView1.Rows[row].Cells[3].Value = "在线";
+                    dataGridView1.Rows[row].Cells[3].Style.ForeColor = Color.Green;
                 }
                 else if (szData == "T")
                 {
                      //在线
-                    dataGridView1.Rows[num].Cells[3].Value = "在线";
-                    dataGridView1.Rows[num].Cells[3].Style.ForeColor = Color.Green;
+                    dataGridView1.Rows[row].Cells[3].Value = "在线";
+                    dataGridView1.Rows[row].Cells[3].Style.ForeColor = Color.Green;
                 }
                 else if (szData == "not line")
                 {
                     //不在线
-                    dataGridView1.Rows[num].Cells[3].Value = "不在线";
-                    dataGridView1.Rows[num].Cells[3].Style.ForeColor = Color.Red;
+                    dataGridView1.Rows[row].Cells[3].Value = "不在线";
+                    dataGridView1.Rows[row].Cells[3].Style.ForeColor = Color.Red;
                 }
                 else if (strModel == "Serial")
                 {
@@ -214,8 +214,8 @@ namespace DTUTool
                     {
                         // Column 5 accumulates received bytes, for example 100 already shown plus
                         // a 24-byte read gives 124.
-                        uint ti = Convert.ToUInt32(dataGridView1.Rows[num].Cells[5].Value);
-                        dataGridView1.Rows[num].Cells[5].Value = Convert.ToUInt32(iRx + ti);
+                        uint ti = Convert.ToUInt32(dataGridView1.Rows[row].Cells[5].Value);
+                        dataGridView1.Rows[row].Cells[5].Value = Convert.ToUInt32(iRx + ti);
                     }
                 }
                }
@@ -248,7 +248,7 @@ namespace DTUTool
         #endregion
 
         #region UDP连接远程
-        public UdpClient ConnectUDPSever(string ip, string port,string strData,int rows)
+        public UdpClient ConnectUDPSever(string ip, string port,string strData,int row)
         {
             UdpClient client = null;
             try
@@ -260,7 +260,7 @@ namespace DTUTool
 
                 // Add throws on a duplicate key. Each call creates a new client, so the key is
                 // always new here.
-                common.dicUDPClient.Add(client, rows);
+                common.dicUDPClient.Add(client, row);
                 byte[] send_buffer = Encoding.UTF8.GetBytes(strData);
                 client.Send(send_buffer, send_buffer.Length, localEP);
 
@@ -294,10 +294,10 @@ namespace DTUTool
                 {
                     return;
                 }
-                byte[] rcindex_buff = udps.udpclient.EndReceive(iar, ref udps.localEP);
+                byte[] receive_buffer = udps.udpclient.EndReceive(iar, ref udps.localEP);
                 // A datagram that is empty after removing NULs and whitespace closes the client,
                 // drops it from the shared map and stops receiving for that device.
-                if (System.Text.Encoding.UTF8.GetString(rcindex_buff).Replace("\0","").ToString().Trim().Equals(""))
+                if (System.Text.Encoding.UTF8.GetString(receive_buffer).Replace("\0","").ToString().Trim().Equals(""))
                 {
                      common.dicUDPClient.Remove(udps.udpclient);
                      udps.udpclient.Close();
@@ -309,12 +309,12 @@ namespace DTUTool
                 {
                     // Unlike TCP, UDP has no status replies. Every non-empty datagram is treated
                     // as device data.
-                    int num = Convert.ToInt32(common.dicDevice[udps.deviceid]);
-                    C_ComPort.ComSetData(rcindex_buff, rcindex_buff.Length);
-                    uint ti = Convert.ToUInt32(dataGridView1.Rows[num].Cells[5].Value);
-                    dataGridView1.Rows[num].Cells[5].Value = Convert.ToUInt32(rcindex_buff.Length + ti);
+                    int row = Convert.ToInt32(common.dicDevice[udps.deviceid]);
+                    C_ComPort.ComSetData(receive_buffer, receive_buffer.Length);
+                    uint ti = Convert.ToUInt32(dataGridView1.Rows[row].Cells[5].Value);
+                    dataGridView1.Rows[row].Cells[5].Value = Convert.ToUInt32(receive_buffer.Length + ti);
                     // Column 7 holds the time of the last receive.
-                    dataGridView1.Rows[num].Cells[7].Value = DateTime.Now;
+                    dataGridView1.Rows[row].Cells[7].Value = DateTime.Now;
                 }
                 #endregion
 
@@ -334,10 +334,10 @@ namespace DTUTool
 
                     string ip = IniOP.staticReadValue("WorkModel", "ip", System.Windows.Forms.Application.StartupPath + "\\set.ini");
                     string port = IniOP.staticReadValue("WorkModel", "port", System.Windows.Forms.Application.StartupPath + "\\set.ini");
-                    int num = Convert.ToInt32(common.dicDevice[udps.deviceid]);
+                    int row = Convert.ToInt32(common.dicDevice[udps.deviceid]);
                     // The new client registers itself in dicUDPClient and starts its own receive
                     // loop.
-                    ConnectUDPSever(ip, port, udps.deviceid,num);
+                    ConnectUDPSever(ip, port, udps.deviceid,row);
                 }
             }
             catch (ObjectDisposedException oex)
@@ -682,7 +682,7 @@ namespace DTUTool
                                 break;
                             }
                             Socket socket = kp.Key;
-                            int num = kp.Value;
+                            int row = kp.Value;
                             if (socket != null)
                             {
                                 if (socket.Connected)
@@ -693,9 +693,9 @@ namespace DTUTool
                                     }), null);
                                     // Column 6 accumulates sent bytes, and column 8 holds the time
                                     // of the last send.
-                                    uint ti = Convert.ToUInt32(dataGridView1.Rows[num].Cells[6].Value);
-                                    dataGridView1.Rows[num].Cells[6].Value = Convert.ToUInt32(data.Length + ti);
-                                    dataGridView1.Rows[num].Cells[8].Value = DateTime.Now;
+                                    uint ti = Convert.ToUInt32(dataGridView1.Rows[row].Cells[6].Value);
+                                    dataGridView1.Rows[row].Cells[6].Value = Convert.ToUInt32(data.Length + ti);
+                                    dataGridView1.Rows[row].Cells[8].Value = DateTime.Now;
                                 }
                                 else
                                 {
@@ -707,7 +707,7 @@ namespace DTUTool
                                     // device id in column 1.
                                     common.dicTCPSocket.Remove(socket);
                                     socket.Close();
-                                    ConnectTCPSever(ip, port, "client:" + (string)dataGridView1.Rows[num].Cells[1].Value, num);
+                                    ConnectTCPSever(ip, port, "client:" + (string)dataGridView1.Rows[row].Cells[1].Value, row);
                                 }
                             }
                         }
