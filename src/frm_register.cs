@@ -337,10 +337,10 @@ public class frm_register : Form
             {
                 comBoxSerial.Text = serial;
             }
-            string stryieyi = IniOP.staticReadValue("WorkModel", "xieyi", Application.StartupPath + "\\set.ini");
-            if (!string.IsNullOrEmpty(stryieyi))
+            string xieyi = IniOP.staticReadValue("WorkModel", "xieyi", Application.StartupPath + "\\set.ini");
+            if (!string.IsNullOrEmpty(xieyi))
             {
-                this.txtBoxXieyi.Text = stryieyi;
+                this.txtBoxXieyi.Text = xieyi;
             }
             string targetIp = IniOP.staticReadValue("WorkModel", "ip", Application.StartupPath + "\\set.ini");
             // An empty IP falls back to the same default as the designer.
