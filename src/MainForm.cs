@@ -464,12 +464,12 @@ namespace DTUTool
          /// <summary>
          /// 向设备列表添加一行
          /// </summary>
-         private delegate void addComBox(DataGridView combox,string deviceid,string xieyi,string state,string strCom);
+         private delegate void addComBox(DataGridView dgv,string deviceid,string xieyi,string state,string strCom);
          /// <summary>
          /// Signatures match add and addAdmin so that LoadData can marshal them to the UI thread
          /// with Invoke.
          /// </summary>
-         private delegate void addAdminComBox(DataGridView combox, string deviceid, string xieyi, string state, string strLine,string offline,string online);
+         private delegate void addAdminComBox(DataGridView dgv, string deviceid, string xieyi, string state, string userid, string lastonlinetime, string lastofflinetime);
 
         /// <summary>
         /// Appends one user-mode row. The mapping column shows the virtual port paired with the
