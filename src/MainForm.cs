@@ -140,7 +140,7 @@ namespace DTUTool
 
                 }
             }
-            catch (Exception se)
+            catch (Exception)
             {
             }
 
@@ -148,7 +148,6 @@ namespace DTUTool
 
         public void OnDataReceived(IAsyncResult asyn)
         {            
-            System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
             SocketPacket theSockId = (SocketPacket)asyn.AsyncState;//取得对象的状态
 
@@ -221,7 +220,7 @@ namespace DTUTool
                }
 
             }
-            catch (Exception se)
+            catch (Exception)
             {
             }
             finally
@@ -268,7 +267,7 @@ namespace DTUTool
                 // For UDP, strData is the bare device id, so it doubles as the key into dicDevice.
                 WaitRevData(client, localEP,strData);
             }
-            catch (Exception exp)
+            catch (Exception)
             {
 
             }
@@ -297,7 +296,7 @@ namespace DTUTool
                 byte[] receive_buffer = udps.udpclient.EndReceive(iar, ref udps.localEP);
                 // A datagram that is empty after removing NULs and whitespace closes the client,
                 // drops it from the shared map and stops receiving for that device.
-                if (System.Text.Encoding.UTF8.GetString(receive_buffer).Replace("\0","").ToString().Trim().Equals(""))
+                if (System.Text.Encoding.UTF8.GetString(receive_buffer).Replace("\0","").Trim().Equals(""))
                 {
                      common.dicUDPClient.Remove(udps.udpclient);
                      udps.udpclient.Close();
@@ -323,7 +322,7 @@ namespace DTUTool
                 WaitRevData(udps.udpclient, udps.localEP, udps.deviceid);
             }
 
-            catch (SocketException uex)
+            catch (SocketException)
             {
                 // On a socket error the client is dropped from the shared map, closed and replaced
                 // with a fresh connection to the configured server, keeping the same grid row.
@@ -340,7 +339,7 @@ namespace DTUTool
                     ConnectUDPSever(ip, port, udps.deviceid,row);
                 }
             }
-            catch (ObjectDisposedException oex)
+            catch (ObjectDisposedException)
             {
 
             }
@@ -707,7 +706,7 @@ namespace DTUTool
                                     // device id in column 1.
                                     common.dicTCPSocket.Remove(socket);
                                     socket.Close();
-                                    ConnectTCPSever(ip, port, "client:" + (string)dataGridView1.Rows[row].Cells[1].Value, row);
+                                    ConnectTCPSever(ip, port, "client:" + dataGridView1.Rows[row].Cells[1].Value, row);
                                 }
                             }
                         }
@@ -760,7 +759,7 @@ namespace DTUTool
                 Dns.GetHostEntry("www.baidu.com");
                 return true;
             }
-            catch (System.Net.Sockets.SocketException ex)
+            catch (System.Net.Sockets.SocketException)
             {
                 return false;
             }
@@ -1336,8 +1335,6 @@ namespace DTUTool
                               device dc = JsonConvert.DeserializeObject<device>(str);
                               if (dc.flag == "00")
                               {
-                                  string xieyi = IniOP.staticReadValue("WorkModel", "xieyi", Application.StartupPath + @"\set.ini");
-                                  string strCom = IniOP.staticReadValue("WorkModel", "serial", Application.StartupPath + @"\set.ini");
                                   InitDataSet(dc.dataList);
                               }
                           }

@@ -104,7 +104,7 @@ public class frm_register : Form
                     // and the receiver relies on this length.
                     data.cbData = Encoding.UTF8.GetBytes(str).Length;
                     //发送消息
-                    Int32 recordID = common.SendMessage(common.userMangerHwd, WM_USER_ADD, this.Handle, ref data);
+                    common.SendMessage(common.userMangerHwd, WM_USER_ADD, this.Handle, ref data);
                     // SendMessage is synchronous, so this runs only after the main window has
                     // handled the message.
                     MessageBox.Show("添加成功！");
@@ -130,7 +130,7 @@ public class frm_register : Form
                     data.lpData = str;
                     data.cbData = Encoding.UTF8.GetBytes(str).Length;
                     //发送消息
-                    Int32 recordID = common.SendMessage(common.userMangerHwd, WM_USER_UPDATE, this.Handle, ref data);
+                    common.SendMessage(common.userMangerHwd, WM_USER_UPDATE, this.Handle, ref data);
                     MessageBox.Show("修改成功！");
                     // On success only this branch and registration close the dialog. Add-user
                     // stays open so several users can be entered; registration closes even on
@@ -157,7 +157,7 @@ public class frm_register : Form
                     data.lpData = str;
                     data.cbData = Encoding.UTF8.GetBytes(str).Length;
                     //发送消息
-                    Int32 recordID = common.SendMessage(common.userMangerHwd, WM_USER_ADD, this.Handle, ref data);
+                    common.SendMessage(common.userMangerHwd, WM_USER_ADD, this.Handle, ref data);
                     MessageBox.Show("注册成功！");
                   
                 }
