@@ -149,17 +149,17 @@ namespace DTUTool
         public void OnDataReceived(IAsyncResult asyn)
         {            
 
-            SocketPacket theSockId = (SocketPacket)asyn.AsyncState;//取得对象的状态
+            SocketPacket theSocPkt = (SocketPacket)asyn.AsyncState;//取得对象的状态
 
             try
             {
                 // iRx == 0 means the server closed the connection in an orderly way.
-                int iRx = theSockId.currentSocket.EndReceive(asyn);
+                int iRx = theSocPkt.currentSocket.EndReceive(asyn);
                 char[] chars = new char[iRx];
                 // Incoming bytes are decoded with the system ANSI code page, not UTF-8, even
                 // though outgoing text is sent as UTF-8.
                 System.Text.Decoder d = System.Text.Encoding.Default.GetDecoder();
-                d.GetChars(theSockId.dataBuffer, 0, iRx, chars, 0);
+                d.GetChars(theSocPkt.dataBuffer, 0, iRx, chars, 0);
                 string szData = new string(chars);
                 // NUL characters are stripped so that padded status replies still compare equal to
                 // "R", "T" or "not line".
@@ -168,20 +168,20 @@ namespace DTUTool
                 
                 if (iRx == 0)
                 {
-                    if (theSockId.currentSocket.Connected)
+                    if (theSocPkt.currentSocket.Connected)
                     {
-                        theSockId.currentSocket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+                        theSocPkt.currentSocket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
                     }
                     // After Close, Connected is false, so the finally block does not start another
                     // receive on this socket.
-                    theSockId.currentSocket.Close();
+                    theSocPkt.currentSocket.Close();
                     return;
                 }
                 else
                 {
                     // dicDevice maps a device id to its grid row index as a string, as filled in
                     // LoadData.
-                    int row = Convert.ToInt32(common.dicDevice[theSockId.currentdeviceid]);
+                    int row = Convert.ToInt32(common.dicDevice[theSocPkt.currentdeviceid]);
 
                 // "R" and "T" are status replies that mark the device online. They are not
                 // forwarded to the serial port.
@@ -208,7 +208,7 @@ namespace DTUTool
                    
                     // Passes the raw buffer with the received length, so the bytes reach the port
                     // undecoded.
-                    C_ComPort.ComSetData(theSockId.dataBuffer, iRx);
+                    C_ComPort.ComSetData(theSocPkt.dataBuffer, iRx);
                     if (!szData.Contains("not online"))
                     {
                         // Column 5 accumulates received bytes, for example 100 already shown plus
@@ -227,10 +227,10 @@ namespace DTUTool
             {
                 // Runs after both success and swallowed exceptions, so one bad message does not
                 // stop the receive loop while the socket stays connected.
-                if (theSockId.currentSocket.Connected)
+                if (theSocPkt.currentSocket.Connected)
                 {
                     //从主线程中调用函数，在后台线程里等下一次信息的到达
-                    WaitForData(theSockId.currentSocket, theSockId.currentdeviceid);
+                    WaitForData(theSocPkt.currentSocket, theSocPkt.currentdeviceid);
                 }
             }
             
