@@ -57,7 +57,7 @@ namespace DTUTool
         }
 
         /// <summary>
-        /// 接收 frm_register 的消息：1280 加一行（用户名◆密码◆ID），1281 改该用户的密码（用户名◆密码）
+        /// 接收 frm_register 的消息：WM_USER_ADD 加一行（用户名◆密码◆ID），WM_USER_UPDATE 改该用户的密码（用户名◆密码）
         /// </summary>
         protected override void WndProc(ref Message m)
         {
