@@ -13,9 +13,9 @@ public class frm_register : Form
             /// Window messages understood by common.userMangerHwd. 1280 is WM_USER (1024) + 256,
             /// and the receiving window must use the same values.
             /// </summary>
-            private const int WM_USER_ADD = 1280;
+            internal const int WM_USER_ADD = 1280;
 
-            private const int WM_USER_UPDATE = 1281;
+            internal const int WM_USER_UPDATE = 1281;
 
             private Label label2;
 

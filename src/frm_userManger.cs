@@ -8,13 +8,6 @@ namespace DTUTool
 {
     public class frm_userManger : Form
     {
-        /// <summary>
-        /// 与 frm_register 发来的消息相同
-        /// </summary>
-        private const int WM_USER_ADD = 1280;
-
-        private const int WM_USER_UPDATE = 1281;
-
         private DataGridView dgvUser;
 
         private Button btnAdd;
@@ -61,14 +54,14 @@ namespace DTUTool
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == WM_USER_ADD || m.Msg == WM_USER_UPDATE)
+            if (m.Msg == frm_register.WM_USER_ADD || m.Msg == frm_register.WM_USER_UPDATE)
             {
                 common.COPYDATASTRUCT data = (common.COPYDATASTRUCT)m.GetLParam(typeof(common.COPYDATASTRUCT));
                 // lpData 为 UTF-8，长度 cbData 字节
                 byte[] bytes = new byte[data.cbData];
                 Marshal.Copy(Marshal.ReadIntPtr(m.LParam, (int)Marshal.OffsetOf(typeof(common.COPYDATASTRUCT), "lpData")), bytes, 0, data.cbData);
                 string[] str = Encoding.UTF8.GetString(bytes).Split('◆');
-                if (m.Msg == WM_USER_ADD)
+                if (m.Msg == frm_register.WM_USER_ADD)
                 {
                     this.dgvUser.Rows.Add(str[0], str[1], str[2]);
                 }
