@@ -810,7 +810,10 @@ namespace DTUTool
         }
         private void tsmVirtualSerial_Click(object sender, EventArgs e)
         {
-            new frm_ViraulSerial().ShowDialog();
+            using (frm_ViraulSerial viraulSerial = new frm_ViraulSerial())
+            {
+                viraulSerial.ShowDialog();
+            }
         }
         #endregion
 
@@ -822,7 +825,10 @@ namespace DTUTool
 
         private void tsmWork_Click(object sender, EventArgs e)
         {
-            new frm_Work().ShowDialog();
+            using (frm_Work work = new frm_Work())
+            {
+                work.ShowDialog();
+            }
             dataGridView1.Rows.Clear();
             common.dicDevice.Clear();
             common.dicCOM.Clear();
@@ -851,7 +857,10 @@ namespace DTUTool
 
         private void tsbCreateVriualPort_Click(object sender, EventArgs e)
         {
-            new frm_ViraulSerial().ShowDialog();
+            using (frm_ViraulSerial viraulSerial = new frm_ViraulSerial())
+            {
+                viraulSerial.ShowDialog();
+            }
         }
         #endregion
 
@@ -859,7 +868,10 @@ namespace DTUTool
 
         private void toolStripButton4_Click(object sender, EventArgs e)
         {
-            new frm_Work().ShowDialog();
+            using (frm_Work work = new frm_Work())
+            {
+                work.ShowDialog();
+            }
             dataGridView1.Rows.Clear();
             common.dicDevice.Clear();
             common.dicCOM.Clear();
@@ -1128,7 +1140,10 @@ namespace DTUTool
 
         private void tsmUserManger_Click(object sender, EventArgs e)
         {
-            new frm_userManger().ShowDialog();
+            using (frm_userManger userManger = new frm_userManger())
+            {
+                userManger.ShowDialog();
+            }
         }
 
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -1352,12 +1367,18 @@ namespace DTUTool
 
         private void 设备管理ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new frm_DeviceManger(strInfo[1], strInfo[0]).ShowDialog();
+            using (frm_DeviceManger deviceManger = new frm_DeviceManger(strInfo[1], strInfo[0]))
+            {
+                deviceManger.ShowDialog();
+            }
         }
 
         private void 设备分组ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            new frm_DeviceGroug(strInfo[1]).ShowDialog();
+            using (frm_DeviceGroug deviceGroug = new frm_DeviceGroug(strInfo[1]))
+            {
+                deviceGroug.ShowDialog();
+            }
         }
 
     }

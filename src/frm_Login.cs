@@ -51,7 +51,10 @@ namespace DTUTool
 
         private void btnReg_Click(object sender, EventArgs e)
         {
-            new frm_register("注册", "", "", "").ShowDialog();
+            using (frm_register register = new frm_register("注册", "", "", ""))
+            {
+                register.ShowDialog();
+            }
         }
 
         /// <summary>

@@ -35,7 +35,10 @@ namespace DTUTool
 
         private void btnAdd_Click(object sender, EventArgs e)
         {
-            new frm_register("添加用户", "", "", "").ShowDialog();
+            using (frm_register register = new frm_register("添加用户", "", "", ""))
+            {
+                register.ShowDialog();
+            }
         }
 
         private void btnUpdate_Click(object sender, EventArgs e)
@@ -46,7 +49,10 @@ namespace DTUTool
                 return;
             }
             DataGridViewCellCollection cells = this.dgvUser.CurrentRow.Cells;
-            new frm_register("修改密码", (string)cells[0].Value, (string)cells[1].Value, (string)cells[2].Value).ShowDialog();
+            using (frm_register register = new frm_register("修改密码", (string)cells[0].Value, (string)cells[1].Value, (string)cells[2].Value))
+            {
+                register.ShowDialog();
+            }
         }
 
         /// <summary>
